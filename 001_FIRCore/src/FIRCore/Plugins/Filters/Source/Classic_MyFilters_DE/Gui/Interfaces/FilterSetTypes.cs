@@ -1,0 +1,7 @@
+namespace IXVALIN.Filters.Gui.Interfaces
+{
+    public enum FilterSetTypes
+    {
+       Rdnet, Local
+    }
+}

@@ -1,0 +1,11 @@
+using System;
+
+namespace IXVALIN.Filters.Model
+{
+    internal interface IFilter
+    {
+        string RdnetDisplayName { get; set; }
+
+        event Action RdnetDisplayNameChanged;
+    }
+}

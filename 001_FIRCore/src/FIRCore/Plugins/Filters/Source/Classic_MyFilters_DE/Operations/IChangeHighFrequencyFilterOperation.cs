@@ -1,0 +1,9 @@
+using IXVALIN.Filters.Model;
+
+namespace IXVALIN.Filters.Operations
+{
+    internal interface IChangeHighFrequencyFilterOperation
+    {
+        void Execute(IFilter highFrequencyFilter, string newRdnetDisplayName);
+    }
+}

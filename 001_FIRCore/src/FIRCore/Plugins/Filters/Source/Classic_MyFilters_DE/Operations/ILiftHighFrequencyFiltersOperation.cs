@@ -1,0 +1,9 @@
+namespace IXVALIN.Filters.Operations
+{
+    internal interface ILiftHighFrequencyFiltersOperation
+    {
+        void LiftDown();
+
+        void LiftUp();
+    }
+}
