@@ -1,0 +1,8 @@
+using System;
+
+namespace IXVALIN.Filters.Controller
+{
+    internal interface IHighFrequencyLiftController : IDisposable
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace IXVALIN.Filters.Filter
+{
+    internal class FilterConverterResult
+    {
+    }
+}
