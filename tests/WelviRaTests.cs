@@ -12,7 +12,7 @@ public class WelviRaTests
 
     private static readonly List<PointF> Audience = new List<PointF> { new PointF(40, 0), new PointF(5, 0) };
 
-    private static string[] Array(params (string name, int count)[] blocks)
+    private static string[] Names(params (string name, int count)[] blocks)
     {
         return blocks.SelectMany(b => Enumerable.Repeat(b.name, b.count)).ToArray();
     }
@@ -20,7 +20,7 @@ public class WelviRaTests
     [Fact]
     public void ArraySolveRatesAMixedArrayOnItsFlybar()
     {
-        var names = Array(("HDL30-A", 6), ("HDL38-AS", 2));
+        var names = Names(("HDL30-A", 6), ("HDL38-AS", 2));
         var splays = new double[] { 0, 1, 1, 2, 2, 3, 0, 0 };
 
         var one = _vm.ArraySolve(8, names, (double[])splays.Clone(), 1, 0, 1, 1);
@@ -46,14 +46,14 @@ public class WelviRaTests
                      (2, WelviRaViewModel.EFlySubtype.EXT2, model.CF2)
                  })
         {
-            var aso = _vm.ArraySolve(2, Array(("HDL30-A", 2)), new double[] { 0, 2 }, type, 0, 1, 1, subtype);
+            var aso = _vm.ArraySolve(2, Names(("HDL30-A", 2)), new double[] { 0, 2 }, type, 0, 1, 1, subtype);
             Assert.Equal(2 * model.CC[15, 0] + table[15, (type - 1) * 29], aso.TotalLoad, 9);
         }
 
         Assert.Equal(0, model.BPC[15, 11]);
-        Assert.Equal(7, _vm.ArraySolve(2, Array(("HDL30-A", 2)), new double[] { 0, 2 }, 1, 0, 1, 1).SafetyFactorArray.Length);
+        Assert.Equal(7, _vm.ArraySolve(2, Names(("HDL30-A", 2)), new double[] { 0, 2 }, 1, 0, 1, 1).SafetyFactorArray.Length);
         Assert.NotEqual(0, model.BPC[2, 11]);
-        Assert.Equal(8, _vm.ArraySolve(2, Array(("TTL55-A", 2)), new double[] { 0, 2 }, 1, 0, 1, 1).SafetyFactorArray.Length);
+        Assert.Equal(8, _vm.ArraySolve(2, Names(("TTL55-A", 2)), new double[] { 0, 2 }, 1, 0, 1, 1).SafetyFactorArray.Length);
     }
 
     [Fact]
@@ -72,7 +72,7 @@ public class WelviRaTests
     [Fact]
     public void InputInterfaceCountsDeviceBlocks()
     {
-        var input = _vm.Input_Interface(5, Array(("HDL30-A", 2), ("HDL38-AS", 3)), new double[] { 0, 1, 2, 3, 4 });
+        var input = _vm.Input_Interface(5, Names(("HDL30-A", 2), ("HDL38-AS", 3)), new double[] { 0, 1, 2, 3, 4 });
         Assert.Equal(2, input.N_AK);
         Assert.Equal(new[] { 2, 3 }, input.N.Take(2));
         Assert.Equal(new[] { 16, 19 }, input.M.Take(2));
@@ -81,7 +81,7 @@ public class WelviRaTests
         Assert.Null(_vm.Input_Interface(0, new string[0], new double[0]));
         Assert.Throws<NotImplementedException>(() => _vm.Input_Interface(1, new[] { "HDL99" }, new double[] { 0 }));
 
-        var small = _vm.Input_Interface(3, Array(("HDL6-A", 3)), new double[] { 0, 1, 2 });
+        var small = _vm.Input_Interface(3, Names(("HDL6-A", 3)), new double[] { 0, 1, 2 });
         Assert.Equal(new[] { 0.5, 1.5, 2 }, Enumerable.Range(0, 3).Select(i => small.ang_inp[i, 0]));
     }
 
