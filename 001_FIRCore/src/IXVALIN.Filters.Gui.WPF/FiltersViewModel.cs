@@ -57,11 +57,13 @@ namespace IXVALIN.Filters.Gui.WPF
         public void InsertLowFrequencyFilterView(object lowFrequencyFilterView)
         {
             LowFrequencyFilterView = lowFrequencyFilterView as IFilterView;
+            OnPropertyChanged(nameof(LowFrequencyFilterView));
         }
 
         public void InsertSubFrequencyFilterView(object subFrequencyFilterView)
         {
             SubFrequencyFilterView = subFrequencyFilterView as IFilterView;
+            OnPropertyChanged(nameof(SubFrequencyFilterView));
         }
 
         public void AppendHighFrequencyFilterViews(IEnumerable<object> highFrequencyFilterViews)
