@@ -33,6 +33,15 @@ public class WelviRaTests
 
         var two = _vm.ArraySolve(8, names, (double[])splays.Clone(), 1, 0, 2, 1);
         Assert.Equal(two.TotalLoad, two.Front_Load + two.Rear_Load, 9);
+
+        // The top box hangs its A side on the flybar; each side is rated with its own bolts and pins.
+        var topBox = Names(("HDL30-A", 1), ("HDL38-AS", 3));
+        double[] Rate() => _vm.ArraySolve(4, topBox, new double[] { 0, 2, 2, 2 }, 1, 0, 1, 1).SafetyFactorArray;
+        var plain = Rate();
+        _vm.Model.PVGR[15, 0] = 100;
+        Assert.Equal(plain[0], Rate()[0]);
+        _vm.Model.PVGR[15, 12] = 5;
+        Assert.True(Rate()[1] < plain[1]);
     }
 
     [Fact]
@@ -95,6 +104,8 @@ public class WelviRaTests
         var twice = _vm.ModPernoTest(1, 1, 13, 10, 0, 10, 8, 1280);
         Assert.InRange(twice.N1 / steel.N1, 1.98, 2.02);
         Assert.InRange(twice.N2 / steel.N2, 1.98, 2.02);
+        // fly forward: moment a(sPM + 2sp + a sT/2) per unit load, a = 9/44, gives 15596 at RP02 640
+        Assert.InRange(steel.N3, 15590, 15597);
     }
 
     [Fact]
@@ -109,6 +120,10 @@ public class WelviRaTests
         var dist = _vm.Distance(8, 12, 0.36, 0.3, splay.max_dist, splay.teta1_deg, splay.splay, Audience).DIST;
         for (int i = 1; i < dist.Length; i++)
             Assert.True(dist[i] < dist[i - 1]);
+
+        // a box at 60 degrees spans twice its height: 12 - (0.18 + 0.3) - 0.36 / 0.5 - 0.18 * 0.5
+        var steep = _vm.Distance(2, 12, 0.36, 0.3, 40, 0, new double[] { 0, 60 }, Audience);
+        Assert.Equal(10.71, steep.H_last_mod, 9);
     }
 
     [Fact]

@@ -1106,8 +1106,8 @@ namespace WelviRa.ViewModel
 				D_PIN_AE[i] = PIN_DEA[i];
 				D_PIN_AI[i] = PIN_DIA[i];
 				RP02A_PIN[i] = PIN_RP02[i];
-				D_PIN_PE[i+1] = PIN_DEA[i];
-				D_PIN_PI[i+1] = PIN_DIA[i];
+				D_PIN_PE[i+1] = PIN_DEP[i];
+				D_PIN_PI[i+1] = PIN_DIP[i];
 				RP02P_PIN[i+1] = PIN_RP02[i];
 			}
 			D_VGR_AE[0] = LAFLY[22];
@@ -1139,7 +1139,7 @@ namespace WelviRa.ViewModel
 					min_VGRA_P[i-1] = nPerno.Where(n=>!double.IsNaN(n)).Min();
 				}
 			});
-			double N_VGRF_min = N_VGRF_P.Min();
+			double N_VGRF_min = N_VGRF_P.Where(n=>!double.IsNaN(n)).Min();
 			
 			Parallel.For(0, n_tot_app, i =>
 			{
@@ -1182,7 +1182,7 @@ namespace WelviRa.ViewModel
 			}
 			for(int i = 0;i<n_tot_app;i++)
 			{
-				VGR_capP[i] = 0.7*PV_RP02A[i]*Math.PI*(Math.Pow(PV_DEP[i],2)/4)*PV_nP[i]*3/4;
+				VGR_capP[i] = 0.7*PV_RP02P[i]*Math.PI*(Math.Pow(PV_DEP[i],2)/4)*PV_nP[i]*3/4;
 			}
 			
 			double[] SF_VGRP = new double[n_tot_app];
@@ -1675,7 +1675,7 @@ namespace WelviRa.ViewModel
 				double LtoL = N3/X_LTlenght*(sPM+sT/2);
 				double LtoLg = N3/X_LTlenght*(sT/2+xdelta+sPM);
 				double Msup3 = LtoL/T1;
-				Mdir = LtoL*(sPM+Msup3+xdelta)-extraDist*Math.Pow(Msup3,2)/2;
+				Mdir = LtoL*(sPM+Msup3+xdelta)-T1*Math.Pow(Msup3,2)/2;
 				sigXpar = Mdir;
 				sigtauy = multTaglio*LtoLg/Ap;
 				double tauzy = LtoLg/Ap;
@@ -2035,7 +2035,7 @@ namespace WelviRa.ViewModel
 				
 				for(int h = 1;h<=i;h++)
 				{
-					Hcompleta[i] = Hcompleta[i-1]-h_cassa/Math.Cos(DegreeToRadian(sp_temp2));
+					Hcompleta[i] = Hcompleta[i-1]-h_cassa/Math.Cos(sp_temp2);
 				}
 				
 				Hriga[i] = Hcompleta[i];
