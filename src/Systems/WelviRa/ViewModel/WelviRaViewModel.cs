@@ -10,7 +10,7 @@ namespace WelviRa.ViewModel
 	public class WelviRaViewModel
 	{		
 		private DataSource model;
-		MidpointRounding TYPE = MidpointRounding.AwayFromZero;
+		MidpointRounding rounding = MidpointRounding.AwayFromZero;
 		public WelviRaViewModel()				
 		{
 			this.model = new DataSource();
@@ -445,16 +445,16 @@ namespace WelviRa.ViewModel
 				sTmp = LAFLY[3]/LAFLY[2];
 				if(F_Lx_tilt < 0)
 				{
-					Config_NUmber = (int)Math.Round(F_Lx_tilt/sTmp,TYPE);
+					Config_NUmber = (int)Math.Round(F_Lx_tilt/sTmp,rounding);
 					sh_pos = 0;
 				}
 				else
 				{
-					Config_NUmber = (int)Math.Round(F_Lx_tilt/sTmp+1,TYPE);
+					Config_NUmber = (int)Math.Round(F_Lx_tilt/sTmp+1,rounding);
 					
 					if(LAFLY[5] ==0)
 					{
-						sh_pos = Math.Round(Config_NUmber/(double)LAFLY[2],TYPE);
+						sh_pos = Math.Round(Config_NUmber/(double)LAFLY[2],rounding);
 					}
 					else
 					{
@@ -465,22 +465,22 @@ namespace WelviRa.ViewModel
 					
 						if(F_Lx_tilt < lowRangeLambdaVal)
 						{						/// before the position of single bar on one hole 
-							sh_pos = Math.Round(Config_NUmber/(double)LAFLY[2],TYPE);
+							sh_pos = Math.Round(Config_NUmber/(double)LAFLY[2],rounding);
 						}
 						else if(F_Lx_tilt < sLambdaVal)
 						{						/// in areas of single bar on one hole
-							Config_NUmber = (int)Math.Round((LAFLY[5]-1)*LAFLY[2],TYPE);
-							sh_pos = Math.Round(Config_NUmber/(double)LAFLY[2],TYPE);
+							Config_NUmber = (int)Math.Round((LAFLY[5]-1)*LAFLY[2],rounding);
+							sh_pos = Math.Round(Config_NUmber/(double)LAFLY[2],rounding);
 						}
 						else if(F_Lx_tilt < highRangeLambdaVal)
 						{						/// in areas of the two bars on one hole
-							Config_NUmber = (int)Math.Round((LAFLY[5]-1)*LAFLY[2]+1,TYPE); 
-							sh_pos = Math.Round((Config_NUmber+2)/(double)LAFLY[2],TYPE);
+							Config_NUmber = (int)Math.Round((LAFLY[5]-1)*LAFLY[2]+1,rounding); 
+							sh_pos = Math.Round((Config_NUmber+2)/(double)LAFLY[2],rounding);
 						}
 						else if(F_Lx_tilt!=0)
 						{						/// after two bars on one hole, normal procedure with +1 adjustment, pulley fix
-							Config_NUmber = (int)Math.Round((F_Lx_tilt-highRangeLambdaVal)/sTmp + (LAFLY[5]-1)*LAFLY[2]+1,TYPE);
-							sh_pos = Math.Round((Config_NUmber+2)/(double)LAFLY[2],TYPE);
+							Config_NUmber = (int)Math.Round((F_Lx_tilt-highRangeLambdaVal)/sTmp + (LAFLY[5]-1)*LAFLY[2]+1,rounding);
+							sh_pos = Math.Round((Config_NUmber+2)/(double)LAFLY[2],rounding);
 						}
 					}
 					
@@ -1747,15 +1747,14 @@ namespace WelviRa.ViewModel
 	
 			double teta1 = Math.Atan((h_cluster-h_flybar-h_cassa/2-platea[0].Y)/platea[0].X);	//teta1
 			output.teta1_deg = RadianToDegree(teta1);
-			int TYPE = 1;
-			output.teta1_deg = Math.Round(Math.Pow(10, TYPE)*output.teta1_deg, this.TYPE)/Math.Pow(10,TYPE);
+			int decimals = 1;
+			output.teta1_deg = Math.Round(Math.Pow(10, decimals)*output.teta1_deg, rounding)/Math.Pow(10,decimals);
 			
 			double temp1 = Math.Atan((h_cluster-h_flybar-h_cassa/2-(n_moduli-1)*h_cassa-platea[1].Y)/platea[1].X);
 			double srg1_mod1_deg = RadianToDegree(temp1);
-			TYPE = 1;
-			srg1_mod1_deg = Math.Round(Math.Pow(10,TYPE)*srg1_mod1_deg, this.TYPE)/Math.Pow(10,TYPE);
+			srg1_mod1_deg = Math.Round(Math.Pow(10,decimals)*srg1_mod1_deg, rounding)/Math.Pow(10,decimals);
 			
-			double SUSPtiltd_tot = Math.Round(srg1_mod1_deg-output.teta1_deg,this.TYPE);
+			double SUSPtiltd_tot = Math.Round(srg1_mod1_deg-output.teta1_deg,rounding);
 			
 			output.max_dist = CalcMaxDist(platea,h_cassa, h_flybar, h_cluster);
 			double DM = Math.Sqrt(Math.Pow(platea[1].X,2)+Math.Pow(h_cluster-(h_flybar+h_cassa*(n_moduli-1)+h_cassa/2)-platea[1].Y,2));
@@ -1821,8 +1820,7 @@ namespace WelviRa.ViewModel
 		
 				double sp_temp2 = Math.Asin((Math.Abs(y_temp)+Math.Abs(platea[1].X))/Math.Sqrt(Math.Pow(Math.Abs(y_temp)+Math.Abs(platea[1].X),2)+Math.Pow((h_cluster-x_temp-platea[1].Y),2)));
 				double sp_temp3 = RadianToDegree(sp_temp2);
-				TYPE = 1;
-				sp_temp3 = Math.Round(Math.Pow(10,TYPE)*sp_temp3, this.TYPE)/Math.Pow(10,TYPE);
+				sp_temp3 = Math.Round(Math.Pow(10,decimals)*sp_temp3, rounding)/Math.Pow(10,decimals);
 				
 				double sp_temp4 = 90-sp_temp3;
 				SUSPtiltd_tot = sp_temp4-output.teta1_deg;
