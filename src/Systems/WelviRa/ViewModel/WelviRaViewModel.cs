@@ -100,8 +100,6 @@ namespace WelviRa.ViewModel
 			InputInterfaceOutput output;
 			output = Input_Interface(array_n_tot_speakers, array_name_speakers, splay_angles);
 			double flybarTiltDeg = -flybar_tilt_angle;
-			double NPickUpPoints = number_pickup_points;
-			double flyPosition = position_under_flybar;	
 			int[] N_B = new int[output.N_AK]; 
 			////////////////////////////////
 			//	Re-conversione input
@@ -350,10 +348,8 @@ namespace WelviRa.ViewModel
 				{
 					for(j = 0;j<i;j++)
 					{
-						double temp_dy = rcgx[j];
-						double temp_dz = rcgy[j];
-						temp1 = temp1+temp_dy;
-						temp2 = temp2+temp_dz;
+						temp1 = temp1+rcgx[j];
+						temp2 = temp2+rcgy[j];
 					}
 				}
 				//cluster version
@@ -399,11 +395,11 @@ namespace WelviRa.ViewModel
 						state = 1;
 						while(state==1)
 						{
-							if(flyPosition == 1)
+							if(position_under_flybar == 1)
 							{
 								state = 2;
 							}
-							if(flyPosition == 2)
+							if(position_under_flybar == 2)
 							{
 								state = 2;
 								LAFLY[9] = LAFLY[9]+LAFLY[8];
@@ -440,7 +436,7 @@ namespace WelviRa.ViewModel
 			double sh_pos=0;
 			//adding another approximation index to handle onehole configuration
 			double sTmp=0;
-			if (NPickUpPoints == 1)	// one pick up point
+			if (number_pickup_points == 1)	// one pick up point
 			{					
 				sTmp = LAFLY[3]/LAFLY[2];
 				if(F_Lx_tilt < 0)
@@ -454,7 +450,7 @@ namespace WelviRa.ViewModel
 					
 					if(LAFLY[5] ==0)
 					{
-						sh_pos = Math.Round(Config_NUmber/(double)LAFLY[2],rounding);
+						sh_pos = Math.Round(Config_NUmber/LAFLY[2],rounding);
 					}
 					else
 					{
@@ -465,22 +461,22 @@ namespace WelviRa.ViewModel
 					
 						if(F_Lx_tilt < lowRangeLambdaVal)
 						{						/// before the position of single bar on one hole 
-							sh_pos = Math.Round(Config_NUmber/(double)LAFLY[2],rounding);
+							sh_pos = Math.Round(Config_NUmber/LAFLY[2],rounding);
 						}
 						else if(F_Lx_tilt < sLambdaVal)
 						{						/// in areas of single bar on one hole
 							Config_NUmber = (int)Math.Round((LAFLY[5]-1)*LAFLY[2],rounding);
-							sh_pos = Math.Round(Config_NUmber/(double)LAFLY[2],rounding);
+							sh_pos = Math.Round(Config_NUmber/LAFLY[2],rounding);
 						}
 						else if(F_Lx_tilt < highRangeLambdaVal)
 						{						/// in areas of the two bars on one hole
 							Config_NUmber = (int)Math.Round((LAFLY[5]-1)*LAFLY[2]+1,rounding); 
-							sh_pos = Math.Round((Config_NUmber+2)/(double)LAFLY[2],rounding);
+							sh_pos = Math.Round((Config_NUmber+2)/LAFLY[2],rounding);
 						}
 						else if(F_Lx_tilt!=0)
 						{						/// after two bars on one hole, normal procedure with +1 adjustment, pulley fix
 							Config_NUmber = (int)Math.Round((F_Lx_tilt-highRangeLambdaVal)/sTmp + (LAFLY[5]-1)*LAFLY[2]+1,rounding);
-							sh_pos = Math.Round((Config_NUmber+2)/(double)LAFLY[2],rounding);
+							sh_pos = Math.Round((Config_NUmber+2)/LAFLY[2],rounding);
 						}
 					}
 					
@@ -509,7 +505,7 @@ namespace WelviRa.ViewModel
 			}		
 			else
 			{
-				if(NPickUpPoints == 2)
+				if(number_pickup_points == 2)
 				{
 					sh_pos = 0;
 					double L_Lamda = 0;
@@ -610,8 +606,7 @@ namespace WelviRa.ViewModel
 				Xgr2[i] = Xgr[i]*180/Math.PI;
 				for(j = i;j<n_tot_app;j++)
 				{
-					double counter = Angspsmr[j];
-					Xgr2[i] = Xgr2[i] - counter;
+					Xgr2[i] = Xgr2[i] - Angspsmr[j];
 				}
 			}
 			
@@ -1401,7 +1396,7 @@ namespace WelviRa.ViewModel
 			double[] SFW =new double[n_tot_app];
 			for(int i = 0; i<n_tot_app-1; i++)
 			{
-				SFW[i] = 0.5249999999999999*SAC20[i]/SAC_load[i];
+				SFW[i] = 0.7*3/4*SAC20[i]/SAC_load[i];
 			}
 			double[] SFH =new double[n_tot_app];
 			for(int i = 0; i<n_tot_app-1; i++)
@@ -1912,7 +1907,7 @@ namespace WelviRa.ViewModel
 	
 				double temp3 = temp2[6999];							//valore alle alte
 	
-				double min_mid = 9999999.0F;
+				double min_mid = 9999999.0;
 				int TMid = 0;
 	
 				for(int j=1; j<15;j++)
